@@ -1,0 +1,6 @@
+using UnityEngine;
+
+/// <summary>
+/// Axis choices. Reordering them changes values already serialized in scenes.
+/// </summary>
+public enum AxisOptions { Both, Horizontal, Vertical}

@@ -1,0 +1,24 @@
+using System;
+
+namespace PelveTec.Services
+{
+    /// <summary>
+    /// A registry of services found by type or by name. Every Add returns an IService.
+    /// </summary>
+    public interface IServiceLocator
+    {
+        IService Add<T>(IService service) where T : IService;
+
+        IService Get<T>() where T : IService;
+        IService Get(Type type);
+
+        IService Add(string name, IService service);
+        IService Get(string name);
+        IService Add<T>(string name, IService service) where T : IService;
+
+        void Remove(string name);
+        void Remove(IService service);
+
+        void Clear();
+    }
+}
