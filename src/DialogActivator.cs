@@ -53,9 +53,10 @@ public class DialogActivator : MonoBehaviour
                 {
                     MobileInput.instance.myActionButtonTxt.text = "Read";
                 }
-                // Hands MobileInput the newLines and newAudio fields, which are empty until
-                // StartDialogue has run once and then hold the previous call's result; newLines is
-                // never assigned here.
+                // Hands MobileInput this dialog's localized lines (upper case in reading mode) and
+                // clips, as StartDialogue builds them.
+                newLines = GameManager.instance.ReadingAccessibilityStrings(System.Array.ConvertAll(myDialogData.lines, id => LocalizationManager.instance.GetLocalizedText(LocalizationFilesCode.dialogue, id)));
+                newAudio = System.Array.ConvertAll(myDialogData.lines, id => Resources.Load<AudioClip>(LocalizationManager.instance.path + "Dialogue/" + LocalizationManager.instance.GetLocalizedAudio(LocalizationFilesCode.dialogue, id)));
                 MobileInput.instance.MobileVar(newLines, newAudio, myDialogData.myType, myDialogData.shouldActivateQuest, myDialogData.questToMark, myDialogData.markComplete);
                 MobileInput.instance.myActionButton.gameObject.SetActive(true);
 

@@ -234,7 +234,7 @@ public class GameManager : MonoBehaviour
 
         switch (currentType)
         {
-            case ItemData.ItemType.Item:
+            case ItemData.ItemType.Consumable:
                 AddItemCycle(itemToAdd, itemsHeld, numberOfItems);
 
                 if (GameMenu.instance != null) 
@@ -324,7 +324,7 @@ public class GameManager : MonoBehaviour
 
         switch (currentType)
         {
-            case ItemData.ItemType.Item:
+            case ItemData.ItemType.Consumable:
                 RemoveItemCycle(itemToRemove, itemsHeld, numberOfItems);
 
                 break;

@@ -1,0 +1,9 @@
+namespace PelveTec.Services
+{
+    /// <summary>
+    /// Marks a class that IServiceLocator can hold.
+    /// </summary>
+    public interface IService
+    {
+    }
+}

@@ -1,0 +1,42 @@
+using UnityEngine;
+
+/// <summary>
+/// The main menu's settings. Awake reads back what MainMenu stores, and the object stays across
+/// scene loads until GameManager takes the settings over and destroys it.
+/// </summary>
+public class SettingsManager : MonoBehaviour
+{
+    [Header("Accessibility")]
+    public bool audioAccessibility;
+    public bool videoAccessibility;
+    public bool readingAccessibility;
+    public int difficulty = 3;
+
+    [Header("Language")]
+    public int language;
+    public LocalizationData[] itaLocData = new LocalizationData[7];
+    public LocalizationData[] engLocData = new LocalizationData[7];
+
+    [Header("Fonts")]
+    public Font dyslexicFont;
+    public Font standardFont;
+
+    void Awake()
+    {
+        audioAccessibility = PlayerPrefs.GetInt("AudioAccessibility_") == 1;
+        videoAccessibility = PlayerPrefs.GetInt("VideoAccessibility_") == 1;
+        readingAccessibility = PlayerPrefs.GetInt("ReadingAccessibility_") == 1;
+        difficulty = PlayerPrefs.GetInt("Difficulty_", difficulty);
+
+        DontDestroyOnLoad(gameObject);
+    }
+
+    public void SettingsToGameManager()
+    {
+        GameManager.instance.audioAccessibility = audioAccessibility;
+        GameManager.instance.videoAccessibility = videoAccessibility;
+        GameManager.instance.readingAccessibility = readingAccessibility;
+        GameManager.instance.difficulty = difficulty;
+        GameManager.instance.dyslexicFont = dyslexicFont;
+    }
+}
