@@ -117,6 +117,7 @@ public static class World
         slot.buttonImage = Obj(name + "Icon", go.transform).AddComponent<Image>();
         slot.amountText = Label(name + "Amount", go.transform);
         Button button = go.AddComponent<Button>();
+        go.SetActive(false);
         if (pressable)
         {
             button.onClick.AddListener(slot.Press);
@@ -602,6 +603,9 @@ public static class World
         menu.loadingScene = "Loading";
         menu.menuButtons = new[] { Btn("ContinueButton", m, menu.Continue), Btn("NewGameButton", m, menu.NewGame), Btn("CreditsButton", m, menu.Credits), Btn("ExitButton", m, menu.Exit) };
         menu.continueButton = menu.menuButtons[0].gameObject;
+        ButtonAnimator glow = menu.menuButtons[1].gameObject.AddComponent<ButtonAnimator>();
+        Set(glow, "myImage", glow.gameObject.AddComponent<Image>());
+        Set(glow, "myAnimationData", Anim("NewGameGlow"));
         menu.continueTxt = Label("ContinueText", menu.menuButtons[0].transform);
         menu.newgameTxt = Label("NewGameText", menu.menuButtons[1].transform);
         menu.creditsTxt = Label("CreditsText", menu.menuButtons[2].transform);
