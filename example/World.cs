@@ -584,7 +584,7 @@ public static class World
         intro.seconds = 1f;
         intro.sceneToLoad = "MainMenu";
         intro.myFadeScreen = Img("SplashFade", intro.transform, 0f);
-        Label("SplashTitle", intro.transform, "Lorlevel");
+        Label("SplashTitle", intro.transform, "Splash");
     }
 
     private static void MainMenuScene()
@@ -617,7 +617,7 @@ public static class World
         Label("LanguageText", Btn("LanguageButton", m, menu.ChangeLanguage).transform, "Italiano / English");
         menu.myCursor = Obj("MenuCursor", m);
         menu.myCreditsPanel = Panel("CreditsPanel", m);
-        Label("CreditsPanelText", menu.myCreditsPanel.transform, "Lorlevel");
+        Label("CreditsPanelText", menu.myCreditsPanel.transform, "Credits");
         menu.myStartClipID = Range(0, 2);
         menu.myAudioMenuClipID = Range(2, 6);
         menu.myDifficultyClipID = Range(8, 5);
