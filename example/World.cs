@@ -117,7 +117,7 @@ public static class World
         slot.buttonImage = Obj(name + "Icon", go.transform).AddComponent<Image>();
         slot.amountText = Label(name + "Amount", go.transform);
         Button button = go.AddComponent<Button>();
-        go.SetActive(false);
+        go.SetActive(pressable);
         if (pressable)
         {
             button.onClick.AddListener(slot.Press);

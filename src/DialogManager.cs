@@ -193,10 +193,11 @@ public class DialogManager : MonoBehaviour
     /// </summary>
     public void checkIfName()
     {
-        if (dialogLines[currentLine].StartsWith("n-"))
+        // Either case, since reading accessibility turns the lines to upper case.
+        if (dialogLines[currentLine].StartsWith("n-", System.StringComparison.OrdinalIgnoreCase))
         {
             // Removes every "n-" in the line, not only the prefix.
-            nameText.text = dialogLines[currentLine].Replace("n-", "");
+            nameText.text = dialogLines[currentLine].Replace("n-", "", System.StringComparison.OrdinalIgnoreCase);
             currentLine++;
 
         }

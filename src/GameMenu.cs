@@ -709,13 +709,14 @@ public class GameMenu : MonoBehaviour {
     public void UseItem(int selectChar) {
         // When more than one of the item remains, the player stays on character choice to use it
         // again. When the last one is used, the character list closes and control goes back to the
-        // item grid.
+        // item grid, redrawn without it.
         if (GameManager.instance.numberOfItems[inventoryCursor] > 1) {
             activeItem.Use(selectChar);
         } else if (GameManager.instance.numberOfItems[inventoryCursor] == 1) {
             activeItem.Use(selectChar);
             CloseItemCharChoice();
             myMenuState = MenuState.InventoryItem;
+            ShowItemButtons();
         }
 
         // The amount text is refreshed and the character HP/MP values are redrawn after use.
@@ -724,8 +725,9 @@ public class GameMenu : MonoBehaviour {
     }
 
     /// <summary>
-    /// The panels are hidden only when no slot still holds the item's ID after removal, or when no
-    /// item is active. While copies remain, the panels stay open for the next discard.
+    /// The panels are hidden and the grid redrawn only when no slot still holds the item's ID after
+    /// removal, or when no item is active. While copies remain, the panels stay open for the next
+    /// discard.
     /// </summary>
     public void DiscardItem() {
         bool isStillHeldFlag = true;
@@ -741,6 +743,7 @@ public class GameMenu : MonoBehaviour {
         if (isStillHeldFlag) {
             infoPanel.SetActive(false);
             actionPanel.SetActive(false);
+            ShowItemButtons();
         }
     }
     public void OpenItemCharChoice() {

@@ -14,6 +14,7 @@ using Xunit;
 public abstract class Play : IDisposable
 {
     protected readonly List<string> heard = new List<string>();
+    protected readonly List<string> logged = new List<string>();
     private readonly List<string> exceptions = new List<string>();
     protected readonly string prefsFile = Path.GetTempFileName();
 
@@ -34,6 +35,7 @@ public abstract class Play : IDisposable
 
     private void OnLog(string message, string stackTrace, LogType type)
     {
+        logged.Add(type + ": " + message);
         if (type == LogType.Exception)
         {
             exceptions.Add(message + "\n" + stackTrace);
@@ -73,9 +75,9 @@ public abstract class Play : IDisposable
     /// <summary>
     /// Walks for the given time with the axes at x and y, then stops.
     /// </summary>
-    protected static void Walk(float x, float y, float seconds)
+    protected static void Walk(int x, int y, double seconds)
     {
-        Do("axis Horizontal " + x, "axis Vertical " + y, "wait " + seconds, "axis Horizontal 0", "axis Vertical 0", "wait 0.1");
+        Do("axis Horizontal " + x, "axis Vertical " + y, FormattableString.Invariant($"wait {seconds}"), "axis Horizontal 0", "axis Vertical 0", "wait 0.1");
     }
 
     /// <summary>
@@ -86,6 +88,25 @@ public abstract class Play : IDisposable
         Walk(1, 0, 2);
         Do("wait 3");
         Assert.Equal("Forest", Scene);
+    }
+
+    /// <summary>
+    /// One step of a menu cursor: the stick down (or up) for a frame, then back.
+    /// </summary>
+    protected static void Step(int direction, string axis = "Vertical")
+    {
+        Do("axis " + axis + " " + direction, "wait 0.04", "axis " + axis + " 0", "wait 0.15");
+    }
+
+    /// <summary>
+    /// Into the Forest and east into the wolves: the battle begins.
+    /// </summary>
+    protected void StartForestBattle(params string[] menuInput)
+    {
+        NewGame(menuInput);
+        ToForest();
+        Walk(1, 0, 2);
+        Assert.True(Game.isBattleActive);
     }
 
     protected static string Scene

@@ -38,7 +38,7 @@ namespace UnityEngine
 
         internal static void Log(string message, string stackTrace, LogType type)
         {
-            Console.WriteLine("[" + type + "] " + message);
+            Console.WriteLine("[" + type + "] " + message + (type == LogType.Exception ? "\n" + stackTrace : ""));
             logMessageReceived?.Invoke(message, stackTrace, type);
         }
     }
