@@ -411,18 +411,22 @@ public class JobTests : Play
         Assert.Equal(10, battle.activeBattlers[2].currentHp);
         Assert.Equal("20", TextOf("DamageText"));
 
-        Do("click ItemsButton", "click BattleItem0", "click Target0");
-        Assert.Equal(1, Game.numberOfItems[0]);
+        Do("click MagicButton", "click Spell1", "click Target1");
+        Assert.Equal(35, battle.activeBattlers[1].currentMp);
+        Assert.Equal(-15, battle.activeBattlers[3].currentHp);
         int hpBefore = battle.activeBattlers[0].currentHp + battle.activeBattlers[1].currentHp;
-        Do("wait 4.5");
+        Do("wait 2.5");
         Assert.True(battle.activeBattlers[0].currentHp + battle.activeBattlers[1].currentHp < hpBefore);
-
         Assert.Equal(0, battle.currentTurn);
+
+        Do("click ItemsButton", "click BattleItem0");
+        Assert.Equal("Natan", TextOf("TargetName0"));
+        Do("click Target0");
+        Assert.Equal(1, Game.numberOfItems[0]);
         Do("click ItemsButton", "click BattleItem2");
         Assert.Equal("All enemies", TextOf("TargetName0"));
         Do("click Target0");
         Assert.Equal(-20, battle.activeBattlers[2].currentHp);
-        Assert.Equal(-10, battle.activeBattlers[3].currentHp);
         Do("wait 1.1");
         Assert.Equal("150 punti esperienza", TextOf("RewardExp"));
         Assert.Empty(battle.activeBattlers);
