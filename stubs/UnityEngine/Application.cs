@@ -7,14 +7,12 @@ namespace UnityEngine
     public enum RuntimePlatform
     {
         LinuxPlayer,
-        WindowsPlayer,
         Android
     }
 
     public enum LogType
     {
         Error,
-        Assert,
         Warning,
         Log,
         Exception

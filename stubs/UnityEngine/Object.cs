@@ -97,10 +97,6 @@ namespace UnityEngine
         public bool activeSelf = true;
         public string tag = "Untagged";
 
-        public GameObject() : this("New Game Object")
-        {
-        }
-
         public GameObject(string name)
         {
             myName = name;
@@ -108,10 +104,6 @@ namespace UnityEngine
             t.gameObject = this;
             components.Add(t);
             PlayerLoop.objects.Add(this);
-        }
-
-        internal GameObject(bool unregistered)
-        {
         }
 
         public Transform transform
@@ -168,16 +160,6 @@ namespace UnityEngine
         {
             return components.Where(c => !c.destroyed).OfType<T>().FirstOrDefault();
         }
-
-        public T GetComponentInChildren<T>()
-        {
-            return GetComponentsInChildren<T>().FirstOrDefault();
-        }
-
-        public T[] GetComponentsInChildren<T>()
-        {
-            return transform.SelfAndDescendants().SelectMany(t => t.gameObject.components).Where(c => !c.destroyed).OfType<T>().ToArray();
-        }
     }
 
     public class Component : Object
@@ -198,11 +180,6 @@ namespace UnityEngine
         public T GetComponent<T>()
         {
             return gameObject.GetComponent<T>();
-        }
-
-        public T GetComponentInChildren<T>()
-        {
-            return gameObject.GetComponentInChildren<T>();
         }
     }
 
@@ -228,16 +205,6 @@ namespace UnityEngine
         public Transform root
         {
             get { return myParent is null ? this : myParent.root; }
-        }
-
-        public int childCount
-        {
-            get { return children.Count; }
-        }
-
-        public Transform GetChild(int index)
-        {
-            return children[index];
         }
 
         public void SetParent(Transform newParent)
@@ -340,11 +307,7 @@ namespace UnityEngine
         }
     }
 
-    public class YieldInstruction
-    {
-    }
-
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed class WaitForSeconds
     {
         internal float seconds;
 
