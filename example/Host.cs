@@ -77,7 +77,8 @@ public static class Host
                 PlayerLoop.Tick(FrameTime);
                 break;
             case "touch":
-                UnityEngine.Object.FindObjectOfType<Joystick>().Drag(new Vector2(Number(words, 1), Number(words, 2)));
+                Joystick joystick = UnityEngine.Object.FindObjectOfType<Joystick>() ?? throw new ArgumentException("No joystick: touch needs --platform Android and a room");
+                joystick.Drag(new Vector2(Number(words, 1), Number(words, 2)));
                 break;
             case "screen":
                 Console.Write(Screen());
