@@ -147,6 +147,18 @@ public class RulesTests : Play
     }
 
     [Fact]
+    public void UsingTheLastOfAnItemInThePauseMenuRedrawsTheGrid()
+    {
+        NewGame();
+        Do("press B", "press B", "press A");
+        Step(1, "Horizontal");
+        Assert.Equal("Etere", TextOf("ItemName"));
+        Do("press A", "press A", "press B", "wait 0.1");
+        Assert.Equal(new[] { "Item0", "Item1" }, UnityEngine.Object.FindObjectsOfType<ItemButton>().Select(b => b.name).Where(n => n.StartsWith("Item")));
+        Assert.Equal("Bomba", TextOf("ItemName"));
+    }
+
+    [Fact]
     public void CompletionBelowAllQuestsShowsItsTenPointBand()
     {
         NewGame();
