@@ -36,7 +36,8 @@ namespace UnityEngine
 
         internal static void Log(string message, string stackTrace, LogType type)
         {
-            Console.WriteLine("[" + type + "] " + message + (type == LogType.Exception ? "\n" + stackTrace : ""));
+            string where = type == LogType.Exception ? " " + (stackTrace ?? "").Trim().Split('\n')[0].Trim() : "";
+            Console.WriteLine("[" + type + "] " + message + where);
             logMessageReceived?.Invoke(message, stackTrace, type);
         }
     }
