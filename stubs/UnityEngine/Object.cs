@@ -256,10 +256,9 @@ namespace UnityEngine
     public sealed class Coroutine
     {
         internal MonoBehaviour owner;
-        internal Stack<IEnumerator> routines = new Stack<IEnumerator>();
+        internal IEnumerator routine;
         internal double waitUntil;
         internal int waitFrame;
-        internal Coroutine waitFor;
         internal bool done;
     }
 
