@@ -34,11 +34,6 @@ namespace UnityEngine
             return !(a == b);
         }
 
-        public static implicit operator bool(Object obj)
-        {
-            return obj != null;
-        }
-
         public override bool Equals(object other)
         {
             return other is Object o ? this == o : other is null && destroyed;
@@ -111,11 +106,6 @@ namespace UnityEngine
             get { return (Transform)components[0]; }
         }
 
-        public GameObject gameObject
-        {
-            get { return this; }
-        }
-
         public bool activeInHierarchy
         {
             get { return activeSelf && (transform.parent is null || transform.parent.gameObject.activeInHierarchy); }
@@ -174,7 +164,6 @@ namespace UnityEngine
         public string tag
         {
             get { return gameObject.tag; }
-            set { gameObject.tag = value; }
         }
 
         public T GetComponent<T>()
@@ -199,7 +188,6 @@ namespace UnityEngine
         public Transform parent
         {
             get { return myParent; }
-            set { SetParent(value); }
         }
 
         public Transform root
