@@ -94,7 +94,7 @@ public static class Host
     public static string Screen()
     {
         string screen = "== Scene: " + SceneManager.GetActiveScene().name + "\n";
-        foreach (Text text in UnityEngine.Object.FindObjectsOfType<Text>().Where(t => t.text != ""))
+        foreach (Text text in UnityEngine.Object.FindObjectsOfType<Text>().Where(t => !string.IsNullOrEmpty(t.text)))
         {
             screen += text.name + ": " + text.text.Replace("\r\n", " / ").Replace("\n", " / ") + "\n";
         }

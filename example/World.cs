@@ -355,15 +355,19 @@ public static class World
         Set(menu, "invTabButtons", new[] { Btn("ItemTab", m, menu.GoToItemMenu), Btn("EquipTab", m, menu.GoToEquipMenu), Btn("KeyTab", m, menu.GoToKeyMenu) });
         menu.windows = new[] { Panel("ItemWindow", m), Panel("StatusWindow", m) };
         menu.itemButtons = Range(0, 10).Select(i => ItemSlot("Item" + i, m, false)).ToArray();
+        // A consumable's button, the only one A presses, opens the character list and the action
+        // panel with Discard; every tab's grid hides that panel again.
+        menu.actionPanel = Panel("ActionPanel", m);
         foreach (ItemButton slot in menu.itemButtons)
         {
             slot.GetComponent<Button>().onClick.AddListener(menu.OpenItemCharChoice);
+            slot.GetComponent<Button>().onClick.AddListener(() => menu.actionPanel.SetActive(true));
         }
         menu.infoPanel = Panel("InfoPanel", m);
         menu.activeItemName = Label("ItemName", menu.infoPanel.transform);
         menu.activeItemDescription = Label("ItemDescription", menu.infoPanel.transform);
         menu.activeItemAmount = Label("ItemAmount", menu.infoPanel.transform);
-        Btn("DiscardButton", menu.infoPanel.transform, menu.DiscardItem);
+        Btn("DiscardButton", menu.actionPanel.transform, menu.DiscardItem);
 
         GameObject choice = Panel("CharChoice", m);
         Set(menu, "itemCharChoice", choice);

@@ -133,7 +133,7 @@ public class BattleManager : MonoBehaviour
             activeBattlers.Add(newEnemy);
         }
 
-        currentTurn = 0;
+        currentTurn = activeBattlers.FindIndex(b => b.currentHp > 0);
         turnWaiting = true;
         UpdateUIStats();
     }
@@ -223,7 +223,7 @@ public class BattleManager : MonoBehaviour
             damage = damage * GameManager.instance.difficulty / 3;
         }
 
-        defender.currentHp -= damage;
+        defender.currentHp = Mathf.Max(defender.currentHp - damage, 0);
         Debug.Log(attacker.charName + " uses " + moveName + " on " + defender.charName + ": " + damage + " damage");
         Instantiate(myDamageNumber, defender.transform.position, defender.transform.rotation).SetDamage(damage, 0);
         UpdateUIStats();

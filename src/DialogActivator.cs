@@ -53,10 +53,9 @@ public class DialogActivator : MonoBehaviour
                 {
                     MobileInput.instance.myActionButtonTxt.text = "Read";
                 }
-                // Hands MobileInput this dialog's localized lines (upper case in reading mode) and
-                // clips, as StartDialogue builds them.
-                newLines = GameManager.instance.ReadingAccessibilityStrings(System.Array.ConvertAll(myDialogData.lines, id => LocalizationManager.instance.GetLocalizedText(LocalizationFilesCode.dialogue, id)));
-                newAudio = System.Array.ConvertAll(myDialogData.lines, id => Resources.Load<AudioClip>(LocalizationManager.instance.path + "Dialogue/" + LocalizationManager.instance.GetLocalizedAudio(LocalizationFilesCode.dialogue, id)));
+                // The action button starts this activator's StartDialogue, which builds the lines
+                // and clips itself; MobileInput keeps none of what MobileVar hands it.
+                MobileInput.instance.myActivator = this;
                 MobileInput.instance.MobileVar(newLines, newAudio, myDialogData.myType, myDialogData.shouldActivateQuest, myDialogData.questToMark, myDialogData.markComplete);
                 MobileInput.instance.myActionButton.gameObject.SetActive(true);
 

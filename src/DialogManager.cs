@@ -146,11 +146,13 @@ public class DialogManager : MonoBehaviour
                         	//finito l'audio passa alla riga successiva o al messaggio della scelta
                             audioPlayed = false;
                             MakeDecision();
+                            PlayDialogLine();
                         }//senno' mostra la prossima riga
                         else
                         {
                             audioPlayed = false;
                             NextLine();
+                            PlayDialogLine();
                         }
                     }
                 }

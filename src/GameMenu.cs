@@ -357,6 +357,7 @@ public class GameMenu : MonoBehaviour {
         characterCursor = 0;
         if (Application.platform == RuntimePlatform.Android) myMenuButton.SetActive(false);
         UpdateMainStats();
+        ShowItemButtons();
         GameManager.instance.isMenuOpen = true;
     }
     /// <summary>
@@ -717,6 +718,7 @@ public class GameMenu : MonoBehaviour {
             CloseItemCharChoice();
             myMenuState = MenuState.InventoryItem;
             ShowItemButtons();
+            return;
         }
 
         // The amount text is refreshed and the character HP/MP values are redrawn after use.

@@ -94,6 +94,7 @@ public class MainMenu : MonoBehaviour
     {
         // Must run before StartMenu, because it fills the clip arrays that StartMenu plays.
         SetNewLanguage();
+        if (mySettings.readingAccessibility) SetMenuFont(mySettings.dyslexicFont);
         StartCoroutine(StartMenu());
     }
 

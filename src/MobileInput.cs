@@ -3,7 +3,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Touch controls on Android: the joystick that walks the player, and the action button that
-/// starts the dialog DialogActivator hands over through MobileVar.
+/// starts the dialog of the DialogActivator whose trigger the player stands in.
 /// </summary>
 public class MobileInput : MonoBehaviour
 {
@@ -13,13 +13,7 @@ public class MobileInput : MonoBehaviour
     public Button myActionButton;
     public Text myActionButtonTxt;
     public bool mobileDialog;
-
-    private string[] myLines;
-    private AudioClip[] myAudio;
-    private DialogData.DialogType myType;
-    private bool shouldActivateQuest;
-    private string questToMark;
-    private bool markComplete;
+    public DialogActivator myActivator;
 
     void Start()
     {
@@ -28,14 +22,11 @@ public class MobileInput : MonoBehaviour
         myActionButton.gameObject.SetActive(false);
     }
 
+    /// <summary>
+    /// Nothing is kept: myActivator's StartDialogue builds the lines and sets the quest itself.
+    /// </summary>
     public void MobileVar(string[] lines, AudioClip[] audio, DialogData.DialogType type, bool newShouldActivateQuest, string newQuestToMark, bool newMarkComplete)
     {
-        myLines = lines;
-        myAudio = audio;
-        myType = type;
-        shouldActivateQuest = newShouldActivateQuest;
-        questToMark = newQuestToMark;
-        markComplete = newMarkComplete;
     }
 
     /// <summary>
@@ -45,11 +36,7 @@ public class MobileInput : MonoBehaviour
     {
         if (mobileDialog && !DialogManager.instance.dialogBox.activeInHierarchy)
         {
-            DialogManager.instance.ShowDialogue(myType, myLines, myAudio);
-            if (shouldActivateQuest)
-            {
-                DialogManager.instance.ShouldActivateQuestAtEnd(questToMark, markComplete);
-            }
+            myActivator.StartDialogue();
         }
     }
 }

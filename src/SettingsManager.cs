@@ -1,8 +1,10 @@
 using UnityEngine;
 
 /// <summary>
-/// The main menu's settings. Awake reads back what MainMenu stores, and the object stays across
-/// scene loads until GameManager takes the settings over and destroys it.
+/// The main menu's settings. Awake reads back the accessibility modes and the difficulty that
+/// MainMenu stores, and takes the language from a LocalizationManager kept from an earlier visit
+/// to the title ("ENG/" is 1); a fresh run starts on 0. The object stays across scene loads until
+/// GameManager takes the settings over and destroys it.
 /// </summary>
 public class SettingsManager : MonoBehaviour
 {
@@ -27,6 +29,7 @@ public class SettingsManager : MonoBehaviour
         videoAccessibility = PlayerPrefs.GetInt("VideoAccessibility_") == 1;
         readingAccessibility = PlayerPrefs.GetInt("ReadingAccessibility_") == 1;
         difficulty = PlayerPrefs.GetInt("Difficulty_", difficulty);
+        language = LocalizationManager.instance != null && LocalizationManager.instance.path == "ENG/" ? 1 : 0;
 
         DontDestroyOnLoad(gameObject);
     }

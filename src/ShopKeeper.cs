@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// While the player stands in the trigger, A opens the shop with this keeper's items, unless a
-/// dialog, the menu or the accessible menu is open.
+/// dialog, the menu, the accessible menu or the shop itself is open.
 /// </summary>
 public class ShopKeeper : MonoBehaviour
 {
@@ -12,7 +12,7 @@ public class ShopKeeper : MonoBehaviour
 
     void Update()
     {
-        if (canOpen && Input.GetButtonDown("A") && !DialogManager.instance.dialogBox.activeInHierarchy && !GameManager.instance.isMenuOpen && !GameManager.instance.isAccMenuOpen)
+        if (canOpen && Input.GetButtonDown("A") && !DialogManager.instance.dialogBox.activeInHierarchy && !GameManager.instance.isMenuOpen && !GameManager.instance.isAccMenuOpen && !GameManager.instance.isShopActive)
         {
             Shop.instance.itemsForSale = itemsForSale;
             Shop.instance.OpenShop();

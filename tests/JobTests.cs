@@ -154,21 +154,20 @@ public class JobTests : Play
         Do("press A");
         Assert.Equal("CIAO NATAN! IL BOSCO È PIENO DI LUPI.", TextOf("DialogText"));
         Assert.Equal("OpenDyslexic", DialogManager.instance.dialogText.font.name);
+        Boot();
+        Do("wait 2.5");
+        Assert.Equal("OpenDyslexic", Find<MainMenu>().newgameTxt.font.name);
     }
 
     [Fact]
     public void Job10_DifficultyIsSpokenStoredAndFeltInBattle()
     {
-        StartForestBattle("click DifficultyButton", "click DifficultyButton");
+        int atTheNorm = FirstEnemyHit();
+        int atTheHardest = FirstEnemyHit("click DifficultyButton", "click DifficultyButton");
         Assert.Contains("ITA/MainMenu/difficulty_5", heard);
         Assert.Equal(5, PlayerPrefs.GetInt("Difficulty_"));
         Assert.Equal(5, Game.difficulty);
-        int[] before = Game.playerStats.Select(s => s.currentHp).ToArray();
-        Do("click AttackButton", "click Target0", "click AttackButton", "click Target0", "wait 2.5");
-        BattleManager battle = BattleManager.instance;
-        int hit = battle.activeBattlers[0].currentHp < before[0] ? 0 : 1;
-        int lost = before[hit] - battle.activeBattlers[hit].currentHp;
-        Assert.Equal(Mathf.RoundToInt(8f * 6 / battle.activeBattlers[hit].def) * 5 / 3, lost);
+        Assert.Equal(atTheNorm * 5 / 3, atTheHardest);
     }
 
     [Fact]
@@ -181,6 +180,9 @@ public class JobTests : Play
         Do("press A", "wait 1.5");
         Assert.StartsWith("Long ago", TextOf("IntroText"));
         Assert.Contains("ENG/MainMenu/intro_0", heard);
+        Do("press A", "wait 1.5", "press X", "press Esc", "wait 2.6", "click LanguageButton");
+        Assert.Equal("MainMenu", Scene);
+        Assert.Equal("Nuova partita", TextOf("NewGameText"));
     }
 
     [Fact]
@@ -270,8 +272,9 @@ public class JobTests : Play
         Assert.Equal("ITA/Dialogue/anna_1", heard.Last());
         Do("wait 1.1");
         Assert.Equal("Prendi questa pozione.", TextOf("DialogText"));
+        Assert.Equal("ITA/Dialogue/anna_2", heard.Last());
         Assert.False(QuestManager.instance.CheckIfComplete("TalkToAnna"));
-        Do("press A");
+        Do("wait 1.1");
         Assert.Null(TextOf("DialogText"));
         Assert.True(QuestManager.instance.CheckIfComplete("TalkToAnna"));
         Assert.False(Game.isDialogActive);
@@ -321,14 +324,19 @@ public class JobTests : Play
     {
         NewGame();
         Game.playerStats[0].currentHp = 30;
-        Do("press B", "press B", "press A");
+        Do("press B");
         Assert.Equal("Pozione", TextOf("ItemName"));
         Assert.Equal("x2", TextOf("ItemAmount"));
         Do("press A", "press A");
         Assert.Equal(80, Game.playerStats[0].currentHp);
         Assert.Equal("80/100", TextOf("UseOnHp0"));
+        Do("press A");
+        Assert.Null(TextOf("UseOnHp0"));
+        Do("press A");
+        Assert.DoesNotContain(logged, l => l.StartsWith("Error"));
+        Assert.Equal("Etere", TextOf("ItemName"));
         Do("press B", "click DiscardButton");
-        Assert.DoesNotContain(0, Game.itemsHeld);
+        Assert.DoesNotContain(1, Game.itemsHeld);
 
         Do("press B", "press B");
         Step(-1);
@@ -387,7 +395,7 @@ public class JobTests : Play
         Do("click BuyButton");
         Assert.Equal("0g", TextOf("ShopGold"));
         Assert.Equal(2, Game.numberOfEquips[0]);
-        Do("click SellTab", "click SellItem0");
+        Do("click SellTab", "click SellItem0", "press A");
         Assert.Equal("10g", TextOf("SellItemValue"));
         Do("click SellButton");
         Assert.Equal(10, Game.currentGold);
@@ -413,7 +421,7 @@ public class JobTests : Play
 
         Do("click MagicButton", "click Spell1", "click Target1");
         Assert.Equal(35, battle.activeBattlers[1].currentMp);
-        Assert.Equal(-15, battle.activeBattlers[3].currentHp);
+        Assert.Equal(0, battle.activeBattlers[3].currentHp);
         int hpBefore = battle.activeBattlers[0].currentHp + battle.activeBattlers[1].currentHp;
         Do("wait 2.5");
         Assert.True(battle.activeBattlers[0].currentHp + battle.activeBattlers[1].currentHp < hpBefore);
@@ -545,10 +553,25 @@ public class JobTests : Play
         Assert.Equal("Talk", TextOf("ActionButtonText"));
         Do("click ActionButton");
         Assert.Equal("Ciao Natan! Il bosco è pieno di lupi.", TextOf("DialogText"));
+        Assert.Equal(3, Game.numberOfItems[0]);
+        Assert.Contains("Sfx/interact", heard);
         Do("press A", "wait 1.1", "press A");
         Assert.True(QuestManager.instance.CheckIfComplete("TalkToAnna"));
-        Do("wait 0.1", "click MenuButton");
+        Do("touch -1 1", "wait 0.5", "touch 0 0", "wait 0.1", "click ActionButton", "press A", "wait 1.1");
+        Assert.Equal("Sinistra: ovest. Destra: est.", TextOf("DialogText"));
+        Do("axis Horizontal 1", "wait 1.1", "axis Horizontal 0", "wait 0.1", "click MenuButton");
         Assert.True(Game.isMenuOpen);
+    }
+
+    /// <summary>
+    /// The HP the party loses to the enemies' first hit in the Forest's battle.
+    /// </summary>
+    private int FirstEnemyHit(params string[] menuInput)
+    {
+        StartForestBattle(menuInput);
+        int before = BattleManager.instance.activeBattlers.Where(b => b.isPlayer).Sum(b => b.currentHp);
+        Do("click AttackButton", "click Target0", "click AttackButton", "click Target0", "wait 2.5");
+        return before - BattleManager.instance.activeBattlers.Where(b => b.isPlayer).Sum(b => b.currentHp);
     }
 
     private static GameObject GameObjectNamed(string name)

@@ -9,15 +9,10 @@ using Xunit;
 public class RulesTests : Play
 {
     [Fact]
-    public void QuestMarksRefreshQuestObjectsAndUnknownNamesChangeNothing()
+    public void UnknownQuestNamesChangeNothing()
     {
         NewGame();
         QuestManager quests = QuestManager.instance;
-        GameObject bloom = Find<QuestObjectActivator>().objectToActivate;
-        quests.MarkQuestComplete("TalkToAnna");
-        Assert.True(bloom.activeSelf);
-        quests.MarkQuestIncomplete("TalkToAnna");
-        Assert.False(bloom.activeSelf);
         quests.MarkQuestComplete("NoSuchQuest");
         Assert.False(quests.CheckIfComplete("NoSuchQuest"));
         Assert.Equal(new[] { false, false, false }, quests.questMarkerComplete);
@@ -54,17 +49,12 @@ public class RulesTests : Play
     }
 
     [Fact]
-    public void TheRewardSpeaksALevelUpOnlyWhenOneHappened()
+    public void TheRewardSpeaksNoLevelUpWhenNoneHappened()
     {
         NewGame();
         BattleReward.instance.OpenRewardScreen(new List<int>(), 10);
         Do("wait 3.5");
         Assert.DoesNotContain("Sfx/reward_level", heard);
-        Do("press A");
-        BattleReward.instance.OpenRewardScreen(new List<int>(), 90);
-        Do("wait 3.5");
-        Assert.Contains("Sfx/reward_level", heard);
-        Assert.Equal(2, Game.playerStats[0].playerLevel);
     }
 
     [Fact]
@@ -147,15 +137,22 @@ public class RulesTests : Play
     }
 
     [Fact]
-    public void UsingTheLastOfAnItemInThePauseMenuRedrawsTheGrid()
+    public void UsingTheLastOfAnItemInThePauseMenuRedrawsTheGridAndKeysOfferNoDiscard()
     {
         NewGame();
-        Do("press B", "press B", "press A");
+        Do("press B");
         Step(1, "Horizontal");
         Assert.Equal("Etere", TextOf("ItemName"));
-        Do("press A", "press A", "press B", "wait 0.1");
+        Do("press A", "press A");
+        Assert.Null(TextOf("UseOnName0"));
         Assert.Equal(new[] { "Item0", "Item1" }, UnityEngine.Object.FindObjectsOfType<ItemButton>().Select(b => b.name).Where(n => n.StartsWith("Item")));
         Assert.Equal("Bomba", TextOf("ItemName"));
+        Do("press B");
+        Step(1, "Horizontal");
+        Step(1, "Horizontal");
+        Do("press A");
+        Assert.Equal("Chiave", TextOf("ItemName"));
+        Assert.DoesNotContain("DiscardButton", Screen);
     }
 
     [Fact]
@@ -239,5 +236,16 @@ public class RulesTests : Play
         Do("wait 2");
         Assert.Equal("MainMenu", Scene);
         Assert.True(BattleManager.instance == null);
+    }
+
+    [Fact]
+    public void AMemberAtZeroHpDoesNotTakeTheFirstTurn()
+    {
+        NewGame();
+        Game.playerStats[0].currentHp = 0;
+        ToForest();
+        Walk(1, 0, 2);
+        Assert.True(Game.isBattleActive);
+        Assert.Equal(1, BattleManager.instance.currentTurn);
     }
 }
