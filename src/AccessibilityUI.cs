@@ -42,6 +42,7 @@ public class AccessibilityUI : MonoBehaviour
     public GameObject myCursor;
     private int inventoryCursor;
     private bool isCursorMoved;
+    private Coroutine cursorCoroutine;
 
     public string selectedItem;
     public Item activeItem;
@@ -175,9 +176,14 @@ public class AccessibilityUI : MonoBehaviour
                     OpenAccessibleMenu();
                 }
                 // Y opens straight into the inventory. OpenAccessibleMenu starts MenuCo, and
-                // ShowInventory then stops it and starts InventoryCo instead.
+                // ShowInventory then stops it and starts InventoryCo instead. The instructions
+                // are stopped as for X.
                 if (Input.GetButtonDown("Y") && canOpenMenu)
                 {
+                    if (PlayerController.instance.instructionCoroutine != null)
+                    {
+                        PlayerController.instance.StopCoroutine(PlayerController.instance.instructionCoroutine);
+                    }
                     OpenAccessibleMenu();
                     ShowInventory();
                 }
@@ -241,8 +247,9 @@ public class AccessibilityUI : MonoBehaviour
                         {
                             inventoryCursor = 0;
                         }
+                        StopCursorCo();
                         isCursorMoved = true;
-                        StartCoroutine(CursorCo());
+                        cursorCoroutine = StartCoroutine(CursorCo());
                     }
 
                     if (Input.GetAxisRaw("Vertical") < 0 && !isCursorMoved)
@@ -252,8 +259,9 @@ public class AccessibilityUI : MonoBehaviour
                         {
                             inventoryCursor = itemButtons.Length - 1;
                         }
+                        StopCursorCo();
                         isCursorMoved = true;
-                        StartCoroutine(CursorCo());
+                        cursorCoroutine = StartCoroutine(CursorCo());
                     }
                 }
 
@@ -266,8 +274,9 @@ public class AccessibilityUI : MonoBehaviour
                     {
                         inventoryCursor = 0;
                     }
+                    StopCursorCo();
                     isCursorMoved = true;
-                    StartCoroutine(CursorCo());
+                    cursorCoroutine = StartCoroutine(CursorCo());
                 }
 
                 if (Input.GetAxisRaw("Horizontal") < 0 && !isCursorMoved)
@@ -277,8 +286,9 @@ public class AccessibilityUI : MonoBehaviour
                     {
                         inventoryCursor = itemButtons.Length - 1;
                     }
+                    StopCursorCo();
                     isCursorMoved = true;
-                    StartCoroutine(CursorCo());
+                    cursorCoroutine = StartCoroutine(CursorCo());
                 }
 
                 // B returns to Idle and restarts the main menu narration from its first clip.
@@ -568,13 +578,26 @@ public class AccessibilityUI : MonoBehaviour
     }
 
     /// <summary>
-    /// Stops only the coroutine stored in menuCoroutine, and silences the accessibility source.
+    /// Stops the narration in menuCoroutine and the cursor's reading, and silences the
+    /// accessibility source.
     /// </summary>
     void StopCurrentCo()
     {
         if (menuCoroutine != null)
             StopCoroutine(menuCoroutine);
+        StopCursorCo();
         AudioManager.instance.accessibilityAudiosource.Stop();
+    }
+
+    /// <summary>
+    /// Stops the reading of the previous cursor move, so its description cannot cut off what
+    /// comes next, and frees the cursor it may still hold.
+    /// </summary>
+    void StopCursorCo()
+    {
+        if (cursorCoroutine != null)
+            StopCoroutine(cursorCoroutine);
+        isCursorMoved = false;
     }
 
     /// <summary>

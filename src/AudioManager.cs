@@ -63,6 +63,8 @@ public class AudioManager : MonoBehaviour
     public void StopBGM()
     {
         ambientalAudiosource.Stop();
+        // Cleared so that asking for the same music again starts it.
+        ambientalAudiosource.clip = null;
     }
 
     // Play sound effect.

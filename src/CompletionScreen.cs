@@ -199,12 +199,14 @@ public class CompletionScreen : MonoBehaviour
         }
         else if (completionPercentage < 20 && completionPercentage >= 10) // Completion between 20 and 10
         {
-            // Below 10 no branch matches, so the percentage and ending fields stay null. The
-            // screen then shows the intro followed by two empty lines, and those two clips get a
-            // zero wait.
             percentageClip = Resources.Load<AudioClip>(LocalizationManager.instance.path + "Inventory/" + LocalizationManager.instance.GetLocalizedAudio(LocalizationFilesCode.inventory, myDialogData.lines[2]));
             percentageString = LocalizationManager.instance.GetLocalizedText(LocalizationFilesCode.inventory, myDialogData.lines[2]); // Percentage string.
             
+            endingClip = Resources.Load<AudioClip>(LocalizationManager.instance.path + "Inventory/" + LocalizationManager.instance.GetLocalizedAudio(LocalizationFilesCode.inventory, myDialogData.lines[12]));
+            endingString = LocalizationManager.instance.GetLocalizedText(LocalizationFilesCode.inventory, myDialogData.lines[12]); // Ending string.
+        }
+        else // Completion below 10, which has no band: only the ending is set.
+        {
             endingClip = Resources.Load<AudioClip>(LocalizationManager.instance.path + "Inventory/" + LocalizationManager.instance.GetLocalizedAudio(LocalizationFilesCode.inventory, myDialogData.lines[12]));
             endingString = LocalizationManager.instance.GetLocalizedText(LocalizationFilesCode.inventory, myDialogData.lines[12]); // Ending string.
         }

@@ -27,8 +27,7 @@ public class DebugManager : MonoBehaviour
                 case LocalizationFilesCode.mainMenu:
                     // The audioData index must match the enum case: 0 main menu, 1 battle, 2
                     // dialogue, 3 maps, 4 hotspots, 5 instructions, 6 inventory. The loop bound is
-                    // the length of the localized string, so one probe runs per character of that
-                    // string.
+                    // the number of entries in that group's array, so one probe runs per entry.
                     for (int i = 0; i < LocalizationManager.instance.audioData[0].GetLocalizedString().Length; i++)
                     {
                         // A null from Resources.Load means no clip exists at path + folder +

@@ -198,8 +198,8 @@ public class DialogManager : MonoBehaviour
         // Either case, since reading accessibility turns the lines to upper case.
         if (dialogLines[currentLine].StartsWith("n-", System.StringComparison.OrdinalIgnoreCase))
         {
-            // Removes every "n-" in the line, not only the prefix.
-            nameText.text = dialogLines[currentLine].Replace("n-", "", System.StringComparison.OrdinalIgnoreCase);
+            // Only the "n-" prefix is removed; the rest of the name stays as written.
+            nameText.text = dialogLines[currentLine].Substring(2);
             currentLine++;
 
         }
@@ -262,7 +262,9 @@ public class DialogManager : MonoBehaviour
     public void PlayDialogLine()
     {
         // The index check matters because MakeDecision can move it past the last line while the
-        // decision is still open.
+        // decision is still open. A line with no clip of its own leaves no pending auto-advance
+        // from the line before, even when "A" moved on while that one was still speaking.
+        audioPlayed = false;
         if (currentLine < dialogLines.Length && dialogAudio[currentLine] != null)
         {
             AudioManager.instance.PlayAccSound(dialogAudio[currentLine]);

@@ -92,8 +92,6 @@ public class GameManager : MonoBehaviour
         {
             PlayerController.instance.canMove = false;
 
-            AccessibilityUI.instance.canOpenMenu = false;
-
             if (GameMenu.instance != null)
             {
                 GameMenu.instance.canOpenMenu = false;
@@ -118,8 +116,6 @@ public class GameManager : MonoBehaviour
                 PlayerController.instance.canMove = true;
             }
         }
-
-        AccessibilityUI.instance.canOpenMenu = true;
 
         if (GameMenu.instance != null)
         {
@@ -273,12 +269,13 @@ public class GameManager : MonoBehaviour
     {
         int newItemPosition = 0;
         bool foundSpace = false;
+        bool isStacked = System.Array.IndexOf(itemsHeld, itemToAdd) != -1;
 
         for (int i = 0; i < itemsHeld.Length; i++)
         {
-            // Takes the first slot that is empty or already holds this ID, so an empty slot in
-            // front of an existing stack starts a second stack.
-            if (itemsHeld[i] == -1 || itemsHeld[i] == itemToAdd)
+            // Takes the slot that already holds this ID, else the first empty one, so an empty
+            // slot in front of an existing stack starts no second stack.
+            if ((itemsHeld[i] == -1 && !isStacked) || itemsHeld[i] == itemToAdd)
             {
                 newItemPosition = i;
                 // Setting i to Length ends the loop at the first match.
@@ -409,12 +406,27 @@ public class GameManager : MonoBehaviour
             PlayerPrefs.SetInt("Player_" + playerStats[i].charName + "_Level", playerStats[i].playerLevel);
         }
 
-        // Only the items array is written; equipment and keys are not saved here.
+        // Items, equipment and keys are written slot by slot, each ID with its count, and the gold
+        // with them.
         for (int i = 0; i < itemsHeld.Length; i++)
         {
             PlayerPrefs.SetInt("ItemInInventory_" + i, itemsHeld[i]);
             PlayerPrefs.SetInt("ItemAmount_" + i, numberOfItems[i]);
         }
+
+        for (int i = 0; i < equipsHeld.Length; i++)
+        {
+            PlayerPrefs.SetInt("EquipInInventory_" + i, equipsHeld[i]);
+            PlayerPrefs.SetInt("EquipAmount_" + i, numberOfEquips[i]);
+        }
+
+        for (int i = 0; i < keysHeld.Length; i++)
+        {
+            PlayerPrefs.SetInt("KeyInInventory_" + i, keysHeld[i]);
+            PlayerPrefs.SetInt("KeyAmount_" + i, numberOfKeys[i]);
+        }
+
+        PlayerPrefs.SetInt("Current_Gold", currentGold);
 
         // Room keys end with an underscore, and LoadData reads the same names.
         for (int i = 0; i < numberOfRooms; i++)
@@ -498,6 +510,21 @@ public class GameManager : MonoBehaviour
             itemsHeld[i] = PlayerPrefs.GetInt("ItemInInventory_" + i);
             numberOfItems[i] = PlayerPrefs.GetInt("ItemAmount_" + i);
         }
+
+        // Unlike the items above, a missing key loads an empty slot (-1).
+        for (int i = 0; i < equipsHeld.Length; i++)
+        {
+            equipsHeld[i] = PlayerPrefs.GetInt("EquipInInventory_" + i, -1);
+            numberOfEquips[i] = PlayerPrefs.GetInt("EquipAmount_" + i);
+        }
+
+        for (int i = 0; i < keysHeld.Length; i++)
+        {
+            keysHeld[i] = PlayerPrefs.GetInt("KeyInInventory_" + i, -1);
+            numberOfKeys[i] = PlayerPrefs.GetInt("KeyAmount_" + i);
+        }
+
+        currentGold = PlayerPrefs.GetInt("Current_Gold", currentGold);
 
         QuestManager.instance.LoadQuestData();
 

@@ -156,8 +156,8 @@ public class GameMenu : MonoBehaviour {
                         }
                     }
                 }
-                // Only one inactive button is skipped per step. This is enough when a single empty
-                // party slot sits next to the cursor.
+                // Only one inactive button is skipped per step, wrapping at either end. This is
+                // enough when a single empty party slot sits next to the cursor.
                 if (Input.GetAxisRaw("Vertical") > 0f && !isCursorMoved) {
                     invCharCursor--;
                     if (invCharCursor < 0) {
@@ -167,6 +167,7 @@ public class GameMenu : MonoBehaviour {
                     if (!invCharButtons[invCharCursor].gameObject.activeInHierarchy) {
                         invCharCursor--;
                     }
+                    invCharCursor = (invCharCursor + invCharButtons.Length) % invCharButtons.Length;
 
                     isCursorMoved = true;
                     StartCoroutine(CursorCo());
@@ -180,6 +181,7 @@ public class GameMenu : MonoBehaviour {
                     if (!invCharButtons[invCharCursor].gameObject.activeInHierarchy) {
                         invCharCursor++;
                     }
+                    invCharCursor = invCharCursor % invCharButtons.Length;
 
                     isCursorMoved = true;
                     StartCoroutine(CursorCo());
@@ -246,7 +248,8 @@ public class GameMenu : MonoBehaviour {
                         myCursor.transform.position = new Vector3(characterButtons[i].transform.position.x, characterButtons[i].transform.position.y, myCursor.transform.position.z);
                         switch (nextState) {
                             case MenuState.StatusPage:
-                                if (Input.GetButtonDown("A"))
+                                // An empty slot (-1) has no status to show.
+                                if (Input.GetButtonDown("A") && GameManager.instance.partyMember[i] != -1)
                                 {
                                     OpenCharacterStatus(i);
                                     ToggleWindow(1);
@@ -308,22 +311,27 @@ public class GameMenu : MonoBehaviour {
                 break;
             case MenuState.EquipPage:
                 break;
-            // LB and RB cycle through party slots, wrapping at both ends, and redraw the status
-            // page. OpenCharacterStatus reads characterCursor, not statusSelected.
+            // LB and RB cycle through party slots, wrapping at both ends and passing over empty
+            // ones, and redraw the status page. OpenCharacterStatus reads characterCursor, not
+            // statusSelected.
             case MenuState.StatusPage:
                 if (Input.GetButtonDown("RB")) {
-                    characterCursor++;
-                    if (characterCursor >= GameManager.instance.partyMember.Length) {
-                        characterCursor = 0;
-                    }
+                    do {
+                        characterCursor++;
+                        if (characterCursor >= GameManager.instance.partyMember.Length) {
+                            characterCursor = 0;
+                        }
+                    } while (GameManager.instance.partyMember[characterCursor] == -1);
 
                     OpenCharacterStatus(statusSelected);
                 }
                 if (Input.GetButtonDown("LB")) {
-                    characterCursor--;
-                    if (characterCursor < 0) {
-                        characterCursor = GameManager.instance.partyMember.Length - 1;
-                    }
+                    do {
+                        characterCursor--;
+                        if (characterCursor < 0) {
+                            characterCursor = GameManager.instance.partyMember.Length - 1;
+                        }
+                    } while (GameManager.instance.partyMember[characterCursor] == -1);
 
                     OpenCharacterStatus(statusSelected);
                 }
@@ -708,13 +716,14 @@ public class GameMenu : MonoBehaviour {
     }
 
     public void UseItem(int selectChar) {
-        // When more than one of the item remains, the player stays on character choice to use it
-        // again. When the last one is used, the character list closes and control goes back to the
-        // item grid, redrawn without it.
+        // selectChar is the party slot; the item goes to the member in it. When more than one of
+        // the item remains, the player stays on character choice to use it again. When the last
+        // one is used, the character list closes and control goes back to the item grid, redrawn
+        // without it.
         if (GameManager.instance.numberOfItems[inventoryCursor] > 1) {
-            activeItem.Use(selectChar);
+            activeItem.Use(GameManager.instance.partyMember[selectChar]);
         } else if (GameManager.instance.numberOfItems[inventoryCursor] == 1) {
-            activeItem.Use(selectChar);
+            activeItem.Use(GameManager.instance.partyMember[selectChar]);
             CloseItemCharChoice();
             myMenuState = MenuState.InventoryItem;
             ShowItemButtons();
@@ -751,16 +760,17 @@ public class GameMenu : MonoBehaviour {
     public void OpenItemCharChoice() {
         myMenuState = MenuState.InventoryCharChoice;
         itemCharChoice.SetActive(true);
-        // There is one row per party slot. An empty slot (-1) hides its button, and the navigation
-        // above then skips it.
+        // There is one row per party slot, showing the member in that slot. An empty slot (-1)
+        // hides its button, and the navigation above then skips it.
         for (int i = 0; i < GameManager.instance.partyMember.Length; i++) {
             if (GameManager.instance.partyMember[i] != -1) {
+                CharStats member = GameManager.instance.playerStats[GameManager.instance.partyMember[i]];
                 invCharButtons[i].gameObject.SetActive(true);
-                itemCharChoiceNames[i].text = LocalizationManager.instance.GetLocalizedText(LocalizationFilesCode.hotspots, GameManager.instance.playerStats[i].charName);
-                itemCharChoiceHps[i].text = GameManager.instance.playerStats[i].currentHp.ToString() + "/" + GameManager.instance.playerStats[i].maxHp.ToString();
-                itemCharChoiceMps[i].text = GameManager.instance.playerStats[i].currentMp.ToString() + "/" + GameManager.instance.playerStats[i].maxMp.ToString();
+                itemCharChoiceNames[i].text = LocalizationManager.instance.GetLocalizedText(LocalizationFilesCode.hotspots, member.charName);
+                itemCharChoiceHps[i].text = member.currentHp.ToString() + "/" + member.maxHp.ToString();
+                itemCharChoiceMps[i].text = member.currentMp.ToString() + "/" + member.maxMp.ToString();
                 // The row is shown only while that character's object is active in the scene.
-                itemCharChoiceNames[i].transform.parent.gameObject.SetActive(GameManager.instance.playerStats[i].gameObject.activeInHierarchy);
+                itemCharChoiceNames[i].transform.parent.gameObject.SetActive(member.gameObject.activeInHierarchy);
             }
             else
             {

@@ -55,7 +55,8 @@ public class LocalizationManager : MonoBehaviour
         }
         catch
         {
-            Debug.Log("String with id: " + id + " not found on file: " + localizationData[(int)file].name);
+            // The file is named by its code, since its entry may be the missing part.
+            Debug.Log("String with id: " + id + " not found on file: " + file);
             return string.Empty;
         }
     }
@@ -71,7 +72,7 @@ public class LocalizationManager : MonoBehaviour
         }
         catch
         {
-            Debug.Log("String with id: " + id + " not found on file: " + audioData[(int)file].name);
+            Debug.Log("String with id: " + id + " not found on file: " + file);
             return string.Empty;
         }
     }

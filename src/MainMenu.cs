@@ -302,8 +302,10 @@ public class MainMenu : MonoBehaviour
         }
         else
         {
-            // Stops the menu reading so the credits clip plays alone.
+            // Stops the menu reading so the credits clip plays alone, and with it any pending
+            // CursorCo, so the cursor is freed here.
             StopAllCoroutines();
+            isCursorMoved = false;
             AudioManager.instance.PlayAccSound(myCreditsClip);
             myCreditsPanel.SetActive(true);
             myState = MainMenuState.Credits;
@@ -327,6 +329,7 @@ public class MainMenu : MonoBehaviour
             PlayerPrefs.SetInt("AudioAccessibility_", 1);
 
             StopAllCoroutines();
+            isCursorMoved = false;
             AudioManager.instance.accessibilityAudiosource.Stop();
             // AudioStart lets Update start the spoken menu on the next frame.
             myState = MainMenuState.AudioStart;

@@ -129,8 +129,8 @@ public class PlayerController : MonoBehaviour
                 }
 
                 // The facing comes from the hotspot's myDirection through lastDirectionX/Y, which
-                // the idle pose below uses.
-                AccessibilityAnimUpdate(newHotspot);
+                // the idle pose below uses; a missing hotspot keeps the last facing.
+                if (newHotspot != null) AccessibilityAnimUpdate(newHotspot);
 
             }
 

@@ -57,7 +57,8 @@ public class JobTests : Play
         Do("wait 3");
         Assert.Equal("Village", Scene);
         Walk(-1, 0, 0.7);
-        Do("press A", "wait 1.2", "press A", "key L", "key O");
+        Game.currentGold = 40;
+        Do("press A", "wait 1.2", "press A", "key L", "key P", "key O");
         Vector3 saved = PlayerAt;
 
         Boot();
@@ -69,7 +70,8 @@ public class JobTests : Play
         Assert.Equal(10, Game.playerStats[0].playerLevel);
         Assert.Equal(1, Game.playerStats[1].playerLevel);
         Assert.Equal(new[] { 0, 1, 2 }, Game.itemsHeld.Take(3));
-        Assert.Equal(3, Game.numberOfItems[0]);
+        Assert.Equal(4, Game.numberOfItems[0]);
+        Assert.Equal((2, 2, 40), (Game.numberOfEquips[0], Game.numberOfKeys[0], Game.currentGold));
         Assert.Equal(new[] { true, true }, Game.roomVisited);
         Assert.True(QuestManager.instance.CheckIfComplete("TalkToAnna"));
         Assert.False(QuestManager.instance.CheckIfComplete("SolveRiddle"));
@@ -79,14 +81,14 @@ public class JobTests : Play
     public void Job05_CreditsOpenAndClose()
     {
         Boot();
-        Do("wait 2.5");
-        Step(-1);
-        Do("press A");
+        Do("wait 2.5", "axis Vertical -1", "wait 0.04", "axis Vertical 0", "press A");
         Assert.Equal("Credits", TextOf("CreditsPanelText"));
         Assert.Contains("Sfx/credits", heard);
         Do("press A");
         Assert.Null(TextOf("CreditsPanelText"));
         Assert.Equal(MainMenu.MainMenuState.Standard, Find<MainMenu>().myState);
+        Step(-1);
+        Assert.Equal(3, Find<MainMenu>().myCursorPos);
     }
 
     [Fact]
@@ -203,6 +205,10 @@ public class JobTests : Play
     {
         NewGame();
         Assert.Contains("Music/village", heard);
+        AudioManager.instance.StopBGM();
+        heard.Clear();
+        AudioManager.instance.PlayBGM(Find<RoomSettings>().musicToPlay);
+        Assert.Equal(new[] { "Music/village" }, heard);
         SpriteRenderer sprite = PlayerController.instance.GetComponent<SpriteRenderer>();
         Do("axis Horizontal -1", "axis Vertical 1", "wait 0.2");
         Assert.True(PlayerAt.x < 0f && PlayerAt.y == -PlayerAt.x);
@@ -355,7 +361,19 @@ public class JobTests : Play
         Assert.Equal(new[] { 1, 0 }, Game.partyMember);
         Assert.Equal("Lia", TextOf("CharName0"));
 
-        Do("press B");
+        Game.playerStats[1].currentHp = 10;
+        Game.AddItem(0);
+        Do("press B", "press B", "press B");
+        Step(1, "Horizontal");
+        Do("press A");
+        Assert.Equal("Lia", TextOf("UseOnName0"));
+        Assert.Equal("10/80", TextOf("UseOnHp0"));
+        Do("press A");
+        Assert.Equal(60, Game.playerStats[1].currentHp);
+
+        Do("press B", "press B");
+        Step(-1);
+        Step(-1);
         Step(-1);
         Do("press A");
         Assert.Equal("Village", PlayerPrefs.GetString("Current_Scene"));

@@ -101,7 +101,8 @@ public class RulesTests : Play
         Game.RemoveItem(0);
         Assert.Equal(new[] { -1, 1, 2 }, Game.itemsHeld.Take(3));
         Game.AddItem(2);
-        Assert.Equal(new[] { 2, 1, 2 }, Game.itemsHeld.Take(3));
+        Assert.Equal(new[] { 1, 2, -1 }, Game.itemsHeld.Take(3));
+        Assert.Equal(new[] { 2, 2, 0 }, Game.numberOfItems.Take(3));
         Game.RemoveItem(2);
         Game.SortItem();
         Assert.Equal(new[] { 1, 2, -1 }, Game.itemsHeld.Take(3));
@@ -177,13 +178,17 @@ public class RulesTests : Play
         Assert.Equal("ITA/Inventory/ether", heard.Last());
         Do("wait 1");
         Step(1, "Horizontal");
-        Do("wait 1");
+        Do("wait 0.5");
+        Assert.Equal("ITA/Inventory/bomb", heard.Last());
+        Do("wait 0.5");
         Step(1, "Horizontal");
         Assert.Equal("ITA/Inventory/no_item", heard.Last());
         Do("wait 1.5");
         Step(-1, "Horizontal");
         Assert.Equal("ITA/Inventory/bomb", heard.Last());
         Assert.Equal("Bomba", TextOf("AccItemName"));
+        Do("press B", "wait 1.5");
+        Assert.Equal("ITA/Inventory/acc_menu", heard.Last());
 
         Game.playerStats[0].playerLevel = 3;
         Assert.Equal("level_3", AccessibilityUI.instance.GetNatanLevelClip().name);
