@@ -97,13 +97,13 @@ public class AudioManager : MonoBehaviour
     }
 
     // Play instructions sound.
-    public void PlayInstructionSound(int newClip)
+    public void PlayInstructionSound(int instructionIndex)
     {
         // Set accessibility audiosource clip and play it.
         accessibilityAudiosource.Stop();
-        // newClip is a position in instructionSfx, matching the same position in instructionSfxID,
-        // not an ID value.
-        accessibilityAudiosource.clip = instructionSfx[newClip];
+        // instructionIndex is a position in instructionSfx, matching the same position in
+        // instructionSfxID, not an ID value.
+        accessibilityAudiosource.clip = instructionSfx[instructionIndex];
         accessibilityAudiosource.Play();
     }
 

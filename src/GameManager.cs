@@ -262,24 +262,23 @@ public class GameManager : MonoBehaviour
     }
 
     /// <summary>
-    /// The parameters shadow the fields of the same name, so the caller picks which pair of arrays
-    /// is changed.
+    /// The caller picks which pair of arrays is changed: items, equipment or keys.
     /// </summary>
-    private void AddItemCycle(int itemToAdd, int[] itemsHeld, int[] numberOfItems)
+    private void AddItemCycle(int itemToAdd, int[] heldIDs, int[] heldAmounts)
     {
         int newItemPosition = 0;
         bool foundSpace = false;
-        bool isStacked = System.Array.IndexOf(itemsHeld, itemToAdd) != -1;
+        bool isStacked = System.Array.IndexOf(heldIDs, itemToAdd) != -1;
 
-        for (int i = 0; i < itemsHeld.Length; i++)
+        for (int i = 0; i < heldIDs.Length; i++)
         {
             // Takes the slot that already holds this ID, else the first empty one, so an empty
             // slot in front of an existing stack starts no second stack.
-            if ((itemsHeld[i] == -1 && !isStacked) || itemsHeld[i] == itemToAdd)
+            if ((heldIDs[i] == -1 && !isStacked) || heldIDs[i] == itemToAdd)
             {
                 newItemPosition = i;
                 // Setting i to Length ends the loop at the first match.
-                i = itemsHeld.Length;
+                i = heldIDs.Length;
 
                 foundSpace = true;
             }
@@ -302,9 +301,9 @@ public class GameManager : MonoBehaviour
             if (itemExist)
             {
                 Debug.Log(GetItemDetails(itemToAdd) + " added to the inventory!");
-                itemsHeld[newItemPosition] = itemToAdd;
+                heldIDs[newItemPosition] = itemToAdd;
                 // Counts increase by one per call; there is no upper limit on a stack.
-                numberOfItems[newItemPosition]++;
+                heldAmounts[newItemPosition]++;
             }
             else
             {
@@ -336,18 +335,18 @@ public class GameManager : MonoBehaviour
         }
     }
 
-    private void RemoveItemCycle(int itemToRemove, int[] itemsHeld, int[] numberOfItems) 
+    private void RemoveItemCycle(int itemToRemove, int[] heldIDs, int[] heldAmounts) 
     { 
         bool foundItem = false;
         int itemPosition = 0;
 
-        for (int i = 0; i < itemsHeld.Length; i++)
+        for (int i = 0; i < heldIDs.Length; i++)
         {
-            if (itemsHeld[i] == itemToRemove)
+            if (heldIDs[i] == itemToRemove)
             {
                 foundItem = true;
                 itemPosition = i;
-                i = itemsHeld.Length;
+                i = heldIDs.Length;
             }
         }
 
@@ -355,11 +354,11 @@ public class GameManager : MonoBehaviour
         {
             // Removing from a stack takes one; the slot is freed when the count reaches 0 or less.
             // The array is not compacted here.
-            numberOfItems[itemPosition]--;
+            heldAmounts[itemPosition]--;
 
-            if (numberOfItems[itemPosition] <= 0)
+            if (heldAmounts[itemPosition] <= 0)
             {
-                itemsHeld[itemPosition] = -1;
+                heldIDs[itemPosition] = -1;
             }
 
             Debug.LogWarning(GetItemDetails(itemToRemove) + " removed from the inventory!");

@@ -741,17 +741,17 @@ public class GameMenu : MonoBehaviour {
     /// discard.
     /// </summary>
     public void DiscardItem() {
-        bool isStillHeldFlag = true;
+        bool isNoLongerHeld = true;
         if (activeItem != null) {
             GameManager.instance.RemoveItem(activeItem.myItemData.itemID);
             for (int i = 0; i < GameManager.instance.itemsHeld.Length; i++) {
                 if (GameManager.instance.itemsHeld[i] == activeItem.myItemData.itemID) {
-                    isStillHeldFlag = false;
+                    isNoLongerHeld = false;
                 }
             }
         }
 
-        if (isStillHeldFlag) {
+        if (isNoLongerHeld) {
             infoPanel.SetActive(false);
             actionPanel.SetActive(false);
             ShowItemButtons();
