@@ -67,7 +67,7 @@ public class AccessibilityUI : MonoBehaviour
     {
         // The static handle is set in Start, so it is not available to other scripts before this
         // object's first frame.
-        instance = GetComponent<AccessibilityUI>();
+        instance = this;
 
         // The dyslexia-friendly font is applied only once, here. Changing the option later leaves
         // these Text fields as they are.

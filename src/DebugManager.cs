@@ -25,10 +25,9 @@ public class DebugManager : MonoBehaviour
             {
                 // Main Menu
                 case LocalizationFilesCode.mainMenu:
-                    // The audioData index must match the enum case: 0 main menu, 1 battle, 2
-                    // dialogue, 3 maps, 4 hotspots, 5 instructions, 6 inventory. The loop bound is
-                    // the number of entries in that group's array, so one probe runs per entry.
-                    for (int i = 0; i < LocalizationManager.instance.audioData[0].GetLocalizedString().Length; i++)
+                    // The loop bound is the number of entries in that group's array, so one probe
+                    // runs per entry.
+                    for (int i = 0; i < LocalizationManager.instance.audioData[(int)LocalizationFilesCode.mainMenu].GetLocalizedString().Length; i++)
                     {
                         // A null from Resources.Load means no clip exists at path + folder +
                         // localized name; the same path is rebuilt for the log so the message
@@ -42,7 +41,7 @@ public class DebugManager : MonoBehaviour
 
                 // Battle
                 case LocalizationFilesCode.battle:
-                    for (int i = 0; i < LocalizationManager.instance.audioData[1].GetLocalizedString().Length; i++)
+                    for (int i = 0; i < LocalizationManager.instance.audioData[(int)LocalizationFilesCode.battle].GetLocalizedString().Length; i++)
                     {
                         if (Resources.Load<AudioClip>(LocalizationManager.instance.path + "Battle/" + LocalizationManager.instance.GetLocalizedAudio(LocalizationFilesCode.battle, i)) == null)
                         {
@@ -53,7 +52,7 @@ public class DebugManager : MonoBehaviour
 
                 // Dialogues
                 case LocalizationFilesCode.dialogue:
-                    for (int i = 0; i < LocalizationManager.instance.audioData[2].GetLocalizedString().Length; i++)
+                    for (int i = 0; i < LocalizationManager.instance.audioData[(int)LocalizationFilesCode.dialogue].GetLocalizedString().Length; i++)
                     {
                         if (Resources.Load<AudioClip>(LocalizationManager.instance.path + "Dialogue/" + LocalizationManager.instance.GetLocalizedAudio(LocalizationFilesCode.dialogue, i)) == null)
                         {
@@ -64,7 +63,7 @@ public class DebugManager : MonoBehaviour
 
                 // Maps
                 case LocalizationFilesCode.maps:
-                    for (int i = 0; i < LocalizationManager.instance.audioData[3].GetLocalizedString().Length; i++)
+                    for (int i = 0; i < LocalizationManager.instance.audioData[(int)LocalizationFilesCode.maps].GetLocalizedString().Length; i++)
                     {
                         if (Resources.Load<AudioClip>(LocalizationManager.instance.path + "Maps/" + LocalizationManager.instance.GetLocalizedAudio(LocalizationFilesCode.maps, i)) == null)
                         {
@@ -75,7 +74,7 @@ public class DebugManager : MonoBehaviour
 
                 // Hotspots
                 case LocalizationFilesCode.hotspots:
-                    for (int i = 0; i < LocalizationManager.instance.audioData[4].GetLocalizedString().Length; i++)
+                    for (int i = 0; i < LocalizationManager.instance.audioData[(int)LocalizationFilesCode.hotspots].GetLocalizedString().Length; i++)
                     {
                         if (Resources.Load<AudioClip>(LocalizationManager.instance.path + "Hotspots/" + LocalizationManager.instance.GetLocalizedAudio(LocalizationFilesCode.hotspots, i)) == null)
                         {
@@ -86,7 +85,7 @@ public class DebugManager : MonoBehaviour
 
                 // Instructions
                 case LocalizationFilesCode.instructions:
-                    for (int i = 0; i < LocalizationManager.instance.audioData[5].GetLocalizedString().Length; i++)
+                    for (int i = 0; i < LocalizationManager.instance.audioData[(int)LocalizationFilesCode.instructions].GetLocalizedString().Length; i++)
                     {
                         if (Resources.Load<AudioClip>(LocalizationManager.instance.path + "Instructions/" + LocalizationManager.instance.GetLocalizedAudio(LocalizationFilesCode.instructions, i)) == null)
                         {
@@ -97,7 +96,7 @@ public class DebugManager : MonoBehaviour
 
                 // Inventory
                 case LocalizationFilesCode.inventory:
-                    for (int i = 0; i < LocalizationManager.instance.audioData[6].GetLocalizedString().Length; i++)
+                    for (int i = 0; i < LocalizationManager.instance.audioData[(int)LocalizationFilesCode.inventory].GetLocalizedString().Length; i++)
                     {
                         if (Resources.Load<AudioClip>(LocalizationManager.instance.path + "Inventory/" + LocalizationManager.instance.GetLocalizedAudio(LocalizationFilesCode.inventory, i)) == null)
                         {

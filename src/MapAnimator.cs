@@ -17,7 +17,7 @@ public class MapAnimator : MonoBehaviour
         // Without animation data Update would throw, so the script is turned off.
         if (myAnimationData == null)
         {
-            GetComponent<MapAnimator>().enabled = false; //disables the script, only if there's no SO of AnimationData loaded
+            enabled = false; //disables the script, only if there's no SO of AnimationData loaded
         }
     }
 
