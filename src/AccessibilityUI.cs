@@ -438,10 +438,8 @@ public class AccessibilityUI : MonoBehaviour
     public void SelectItem(Item newItem)
     {
         activeItem = newItem;
-        string itemNameString = GameManager.instance.ReadingAccessibilityString(LocalizationManager.instance.GetLocalizedText(LocalizationFilesCode.inventory, activeItem.myItemData.itemName));
-        string itemDescriptionString = GameManager.instance.ReadingAccessibilityString(LocalizationManager.instance.GetLocalizedText(LocalizationFilesCode.inventory, activeItem.myItemData.description));
-        activeItemName.text = itemNameString;
-        activeItemDescription.text = itemDescriptionString;
+        activeItemName.text = GameManager.instance.ReadingAccessibilityString(LocalizationManager.instance.GetLocalizedText(LocalizationFilesCode.inventory, activeItem.myItemData.itemName));
+        activeItemDescription.text = GameManager.instance.ReadingAccessibilityString(LocalizationManager.instance.GetLocalizedText(LocalizationFilesCode.inventory, activeItem.myItemData.description));
 
         switch (newItem.myItemData.myItemType)
         {

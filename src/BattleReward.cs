@@ -63,8 +63,7 @@ public class BattleReward : MonoBehaviour
         {
             // Each entry is an item ID, resolved through GameManager and then localized by its
             // name key.
-            string itemName = LocalizationManager.instance.GetLocalizedText(LocalizationFilesCode.inventory, GameManager.instance.GetItemDetails(rewards[i]).myItemData.itemName);
-            itemTxt.text += itemName + "\n";
+            itemTxt.text += LocalizationManager.instance.GetLocalizedText(LocalizationFilesCode.inventory, GameManager.instance.GetItemDetails(rewards[i]).myItemData.itemName) + "\n";
         }
 
         rewardScreen.SetActive(true);

@@ -88,7 +88,7 @@ public class DialogActivator : MonoBehaviour
 
         AudioManager.instance.PlaySFX(myDialogData.myInteractionSound);
         string[] tempLines = new string[myDialogData.lines.Length];
-        AudioClip[] tempAudio = new AudioClip[myDialogData.lines.Length];
+        newAudio = new AudioClip[myDialogData.lines.Length];
         //prima creo una variabile temporanea di tipo string[] e la popolo
         //con le stringhe del dialogo dal LanguageManager
         for(int i = 0; i < myDialogData.lines.Length; i++)
@@ -96,14 +96,12 @@ public class DialogActivator : MonoBehaviour
             tempLines[i] = LocalizationManager.instance.GetLocalizedText(LocalizationFilesCode.dialogue, myDialogData.lines[i]);
             // A missing clip gives null, which PlayDialogLine skips, so a line without voice-over
             // is still shown.
-            tempAudio[i] = Resources.Load<AudioClip>(LocalizationManager.instance.path + "Dialogue/" + LocalizationManager.instance.GetLocalizedAudio(LocalizationFilesCode.dialogue, myDialogData.lines[i]));
+            newAudio[i] = Resources.Load<AudioClip>(LocalizationManager.instance.path + "Dialogue/" + LocalizationManager.instance.GetLocalizedAudio(LocalizationFilesCode.dialogue, myDialogData.lines[i]));
             Debug.Log("Loaded: " + LocalizationManager.instance.path + "Dialogue/" + LocalizationManager.instance.GetLocalizedAudio(LocalizationFilesCode.dialogue, myDialogData.lines[i]));
         }
-        newAudio = tempAudio;
         //qui vedo se l'accessibilita' della lettura e' attiva o meno
-        var finalString = GameManager.instance.ReadingAccessibilityStrings(tempLines);
         //e do la variabile temporanea al DialogManager per mostrare il testo
-        DialogManager.instance.ShowDialogue(myDialogData.myType, finalString, newAudio);
+        DialogManager.instance.ShowDialogue(myDialogData.myType, GameManager.instance.ReadingAccessibilityStrings(tempLines), newAudio);
         //in base alle varie opzioni/variabili pre settate aggiungo le quest o eseguo azioni...
         if (myDialogData.shouldActivateQuest)
         {

@@ -65,8 +65,7 @@ public class EndingScene : MonoBehaviour
                 // frame.
                 if (Mathf.RoundToInt(Input.GetAxisRaw("Horizontal")) < 0)
                 {
-                    string textToShow =  LocalizationManager.instance.GetLocalizedText(LocalizationFilesCode.mainMenu, myDialogData.decisionLeftMessage);
-                    myText.text = GameManager.instance.ReadingAccessibilityString(textToShow);
+                    myText.text = GameManager.instance.ReadingAccessibilityString(LocalizationManager.instance.GetLocalizedText(LocalizationFilesCode.mainMenu, myDialogData.decisionLeftMessage));
                     // With no clip found, nothing plays, so DecisionMade passes straight on to
                     // FadeOut.
                     AudioClip clip = Resources.Load<AudioClip>(LocalizationManager.instance.path + "Dialogue/" + LocalizationManager.instance.GetLocalizedAudio(LocalizationFilesCode.dialogue, myDialogData.decisionLeftMessage));
@@ -79,8 +78,7 @@ public class EndingScene : MonoBehaviour
                 }
                 if (Mathf.RoundToInt(Input.GetAxisRaw("Horizontal")) > 0)
                 {
-                    string textToShow = LocalizationManager.instance.GetLocalizedText(LocalizationFilesCode.mainMenu, myDialogData.decisionRightMessage);
-                    myText.text = GameManager.instance.ReadingAccessibilityString(textToShow);
+                    myText.text = GameManager.instance.ReadingAccessibilityString(LocalizationManager.instance.GetLocalizedText(LocalizationFilesCode.mainMenu, myDialogData.decisionRightMessage));
                     AudioClip clip = Resources.Load<AudioClip>(LocalizationManager.instance.path + "Dialogue/" + LocalizationManager.instance.GetLocalizedAudio(LocalizationFilesCode.dialogue, myDialogData.decisionRightMessage));
                     if (clip != null)
                     {

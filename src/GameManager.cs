@@ -222,13 +222,8 @@ public class GameManager : MonoBehaviour
 
     public void AddItem(int itemToAdd) 
     {
-        // GetItemDetails returns null for an unknown ID, and the next line dereferences that
-        // result.
-        Item currentItem = GetItemDetails(itemToAdd);
-
-        ItemData.ItemType currentType = currentItem.myItemData.myItemType;
-
-        switch (currentType)
+        // GetItemDetails returns null for an unknown ID, and the switch dereferences that result.
+        switch (GetItemDetails(itemToAdd).myItemData.myItemType)
         {
             case ItemData.ItemType.Consumable:
                 AddItemCycle(itemToAdd, itemsHeld, numberOfItems);
@@ -314,11 +309,7 @@ public class GameManager : MonoBehaviour
 
     public void RemoveItem(int itemToRemove)
     {
-        Item currentItem = GetItemDetails(itemToRemove);
-
-        ItemData.ItemType currentType = currentItem.myItemData.myItemType;
-
-        switch (currentType)
+        switch (GetItemDetails(itemToRemove).myItemData.myItemType)
         {
             case ItemData.ItemType.Consumable:
                 RemoveItemCycle(itemToRemove, itemsHeld, numberOfItems);

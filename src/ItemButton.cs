@@ -61,8 +61,7 @@ public class ItemButton : MonoBehaviour
             // An empty slot does nothing in battle.
             if (GameManager.instance.itemsHeld[buttonID] != -1)
             {
-                Item myItem = GameManager.instance.GetItemDetails(GameManager.instance.itemsHeld[buttonID]);
-                BattleManager.instance.OpenTargetItemMenu(myItem);
+                BattleManager.instance.OpenTargetItemMenu(GameManager.instance.GetItemDetails(GameManager.instance.itemsHeld[buttonID]));
             }
 
         }
