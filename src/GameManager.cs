@@ -392,8 +392,6 @@ public class GameManager : MonoBehaviour
             PlayerPrefs.SetInt("Player_" + playerStats[i].charName + "_Defence", playerStats[i].def);
             PlayerPrefs.SetInt("Player_" + playerStats[i].charName + "_EquippedWpn", playerStats[i].equippedWeapon);
             PlayerPrefs.SetInt("Player_" + playerStats[i].charName + "_EquippedArm", playerStats[i].equippedArmour);
-            PlayerPrefs.SetInt("Player_" + playerStats[i].charName + "_Level", playerStats[i].playerLevel);
-            PlayerPrefs.SetInt("Player_" + playerStats[i].charName + "_Level", playerStats[i].playerLevel);
         }
 
         // Items, equipment and keys are written slot by slot, each ID with its count, and the gold
@@ -470,8 +468,6 @@ public class GameManager : MonoBehaviour
             playerStats[i].def = PlayerPrefs.GetInt("Player_" + playerStats[i].charName + "_Defence");
             playerStats[i].equippedWeapon = PlayerPrefs.GetInt("Player_" + playerStats[i].charName + "_EquippedWpn");
             playerStats[i].equippedArmour = PlayerPrefs.GetInt("Player_" + playerStats[i].charName + "_EquippedArm");
-            playerStats[i].playerLevel = PlayerPrefs.GetInt("Player_" + playerStats[i].charName + "_Level");
-            playerStats[i].playerLevel = PlayerPrefs.GetInt("Player_" + playerStats[i].charName + "_Level");
         }
 
         for (int i = 0; i < numberOfRooms; i++)
