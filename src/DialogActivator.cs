@@ -90,7 +90,7 @@ public class DialogActivator : MonoBehaviour
         string[] tempLines = new string[myDialogData.lines.Length];
         newAudio = new AudioClip[myDialogData.lines.Length];
         //prima creo una variabile temporanea di tipo string[] e la popolo
-        //con le stringhe del dialogo dal LanguageManager
+        //con le stringhe del dialogo dal LocalizationManager
         for(int i = 0; i < myDialogData.lines.Length; i++)
         {
             tempLines[i] = LocalizationManager.instance.GetLocalizedText(LocalizationFilesCode.dialogue, myDialogData.lines[i]);
